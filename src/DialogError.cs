@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DialogError : MonoBehaviour {
+	private Text _text;
+
+	void Start () {
+		// Deactivating in Start hides the dialog until setMessage is called.
+		_text = base.transform.FindChild("copy").GetComponent<Text>();
+		
+		gameObject.SetActive(false);
+	}
+	
+	void Update () {
+	
+	}
+	
+	public void setMessage (string msg) {
+		gameObject.SetActive(true);
+		// Looked up again because setMessage can run before Start has set _text.
+		_text = base.transform.FindChild("copy").GetComponent<Text>();
+		_text.text = msg;
+	}
+	
+	public void onClose () {
+		gameObject.SetActive(false);
+	}
+}
