@@ -80,7 +80,7 @@ public class Scene {
 		subsite.featuresContainer = rect(add(name + "_features", screen, typeof(RectTransform), typeof(onUpdateGui)));
 		subsite.features = new FeatureElement[3];
 		for (int i = 0; i < 3; i++) {
-			FeatureElement f = add(name + "_" + (i + 1), subsite.featuresContainer, typeof(RectTransform), typeof(FeatureElement)).GetComponent<FeatureElement>();
+			FeatureElement f = subsite.features[i] = add(name + "_" + (i + 1), subsite.featuresContainer, typeof(RectTransform), typeof(FeatureElement)).GetComponent<FeatureElement>();
 			add("visual", f.transform, typeof(RectTransform), typeof(Image));
 			add("btn_video", f.transform, typeof(RectTransform), typeof(Button));
 			Transform panel = add("infopanel", add("panelContainer", f.transform, typeof(RectTransform)).transform, typeof(RectTransform), typeof(Animator), typeof(Image), typeof(Infopanel)).transform;
@@ -186,7 +186,7 @@ public class Scene {
 	}
 	
 	private static string format (params float[] values) {
-		string text = string.Join(", ", values.Select(v => v.ToString("0.##", CultureInfo.InvariantCulture)));
+		string text = string.Join(", ", values.Select(v => (v + 0f).ToString("0.##", CultureInfo.InvariantCulture)));
 		return values.Length > 1 ? "(" + text + ")" : text;
 	}
 }
