@@ -16,7 +16,7 @@ public static class Program {
 			try {
 				scene.Run(line);
 			} catch (Exception e) {
-				Console.WriteLine("Error: " + (e.InnerException ?? e));
+				Console.WriteLine("Error: " + (e.InnerException ?? e).Message);
 			}
 		}
 	}
