@@ -55,6 +55,7 @@ public class Scene {
 		mail.dialogSend = rect(add("ui_dialog_send", canvas, typeof(RectTransform)));
 		mail.dialogSend.gameObject.SetActive(false);
 		mail.dialogError = game.ui_dialog_error;
+		mail._submitURL = submitUrl;
 		
 		addFeatures(game.ui_screen_xc90, "xc90", canvas);
 		addFeatures(game.ui_screen_highlights, "highlights", canvas);

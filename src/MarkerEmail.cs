@@ -9,7 +9,7 @@ public class MarkerEmail : MonoBehaviour {
 	public DialogError dialogError;
 	public Button submitButton;
 	
-	private string _submitURL = "http://203.0.113.10/campaign/sendmarker.php";
+	public string _submitURL = "http://203.0.113.10/campaign/sendmarker.php";
 
 
 	void Start () {

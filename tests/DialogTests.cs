@@ -87,7 +87,7 @@ public class DialogTests {
 	[Fact]
 	public void WwwAndMehrOpenTheWebPage () {
 		Scene s = scene("GameController clickButton start");
-		string printed = output(s, "GameController clickButton btn_www", "GameController clickButton btn_mehr");
+		string printed = output(() => run(s, "GameController clickButton btn_www", "GameController clickButton btn_mehr"));
 		Assert.Equal(2, printed.Split("Application.OpenURL http://discover.example/xc90").Length - 1);
 	}
 }

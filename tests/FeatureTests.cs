@@ -83,7 +83,7 @@ public class FeatureTests {
 		Assert.False(s.find("xc90_1" + infopanel + "/scrollbar").activeSelf);
 		Assert.False(s.find("xc90_1/btn_video").activeSelf);
 		Assert.True(s.find("xc90_2/btn_video").activeSelf);
-		Assert.Contains("Handheld.PlayFullScreenMovie xc90.mp4", output(s, "xc90_2 clickButton btn_video"));
+		Assert.Contains("Handheld.PlayFullScreenMovie xc90.mp4", output(() => run(s, "xc90_2 clickButton btn_video")));
 	}
 	
 	[Fact]

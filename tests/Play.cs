@@ -9,7 +9,12 @@ using Xunit;
 public static class Play {
 	// A fresh scene of the example, on a tablet or a phone, with the command lines played.
 	public static Scene scene (bool phone, params string[] lines) {
-		Scene s = new Scene(phone, null);
+		return scene(phone, null, lines);
+	}
+	
+	// The same, with MarkerEmail posting to submitUrl.
+	public static Scene scene (bool phone, string submitUrl, params string[] lines) {
+		Scene s = new Scene(phone, submitUrl);
 		run(s, lines);
 		return s;
 	}
@@ -24,13 +29,13 @@ public static class Play {
 		}
 	}
 	
-	// What the lines print.
-	public static string output (Scene s, params string[] lines) {
+	// What the steps print.
+	public static string output (Action steps) {
 		TextWriter console = Console.Out;
 		StringWriter printed = new StringWriter();
 		Console.SetOut(printed);
 		try {
-			run(s, lines);
+			steps();
 		} finally {
 			Console.SetOut(console);
 		}

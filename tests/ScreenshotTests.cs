@@ -39,7 +39,7 @@ public class ScreenshotTests {
 	[Fact]
 	public void ShareButtonsShareTheScreenshotWithTheirText () {
 		Scene s = scene(true, "GameController clickButton start", "wait 2", "GameController clickButton btn_screenshot", "wait 1");
-		string shared = output(s, "GameController clickButton btn_share", "GameController clickButton btn_facebook", "GameController clickButton btn_options");
+		string shared = output(() => run(s, "GameController clickButton btn_share", "GameController clickButton btn_facebook", "GameController clickButton btn_options"));
 		string text = "Torronix XC90! Hol dir auch deinen virtuellen Torronix XC90: http://share.example/xc90ar | 1080x1920";
 		Assert.Equal(2, shared.Split("StartShareIntent Screenshot teilen | ein neuer " + text).Length - 1);
 		Assert.Contains("StartShareIntent Screenshot teilen | Mein neuer " + text, shared);
