@@ -333,11 +333,10 @@ namespace UnityEngine {
 	}
 	
 	public class Sprite : Object {
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		
 		public static Sprite Create (Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) {
-			return new Sprite { texture = texture, rect = rect };
+			return new Sprite { rect = rect };
 		}
 	}
 	
@@ -364,7 +363,7 @@ namespace UnityEngine {
 		public TextAreaAttribute (int minLines, int maxLines) {}
 	}
 	
-	public enum TouchScreenKeyboardType { Default, EmailAddress }
+	public enum TouchScreenKeyboardType { EmailAddress }
 	public enum FullScreenMovieControlMode { Full }
 	
 	public static class Application {
