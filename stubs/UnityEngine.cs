@@ -207,7 +207,7 @@ namespace UnityEngine {
 		}
 		
 		private static bool isLive (MonoBehaviour b) {
-			return b.enabled && b.gameObject.activeInHierarchy && b.gameObject.components.Contains(b);
+			return b.enabled && b.gameObject.activeInHierarchy;
 		}
 		
 		private static void call (MonoBehaviour b, string method) {
