@@ -5,7 +5,11 @@ public class DialogError : MonoBehaviour {
 	private Text _text;
 
 	void Start () {
-		// Deactivating in Start hides the dialog until setMessage is called.
+		// Deactivating in Start hides the dialog until setMessage is called; a dialog that setMessage
+		// has already shown stays.
+		if (_text != null) {
+			return;
+		}
 		_text = base.transform.FindChild("copy").GetComponent<Text>();
 		
 		gameObject.SetActive(false);

@@ -13,6 +13,7 @@ public class FeatureElement : MonoBehaviour {
 	private Image _infopanelImage;
 	private Scrollbar _scrollbar;
 	private ScrollRect _scrollRect;
+	private bool _hasScrollbar;
 	
 	private Text _text;
 	private Text _headline;
@@ -94,6 +95,7 @@ public class FeatureElement : MonoBehaviour {
 		if (!isScrollbar || GameController.isSmallDevice() ) {
 			_scrollbar.gameObject.SetActive(false);
 		}
+		_hasScrollbar = _scrollbar.gameObject.activeSelf;
 		
 		// Sets the closed layout at once, without animation; _state starts as idle so this always
 		// applies.
@@ -142,7 +144,7 @@ public class FeatureElement : MonoBehaviour {
 					_infopanelAnimator.Play("infopanel_open");
 				}
 				
-				if (isScrollbar  && !(GameController.isSmallDevice()) ) {
+				if (_hasScrollbar) {
 					_scrollbar.gameObject.SetActive(true);
 				}
 				

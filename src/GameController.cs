@@ -123,7 +123,7 @@ public class GameController : MonoBehaviour {
 			break;
 			
 			case "marker":
-				moveGuiElement(ui_dialog_marker, -3000f, ui_dialog_start.anchoredPosition.y, 0.5, 0.0, "easeInExpo");
+				moveGuiElement(ui_dialog_marker, -3000f, ui_dialog_marker.anchoredPosition.y, 0.5, 0.0, "easeInExpo");
 			break;
 			
 			case "share":

@@ -197,9 +197,11 @@ public class Subsite : MonoBehaviour {
 	
 	public void onStopDrag() {
 		
+		// A press that came during a tween started no drag, so its release moves nothing.
+		bool wasDragging = _isDragging;
 		_isDragging = false;
 		
-		if (!_isAnimating) {
+		if (!_isAnimating && wasDragging) {
 			
 			// Threshold is 30% of a panel, in screen pixels: width 800 at scale 0.5 gives 120 px.
 			float maxMouseDragValue = _featureSize.x*0.3f * _scale.x;

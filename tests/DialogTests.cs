@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static Play;
 
@@ -82,6 +83,13 @@ public class DialogTests {
 		Assert.Contains("text \"Etwas ging schief\"", s.show("ui_dialog_error/copy"));
 		run(s, "ui_dialog_error onClose");
 		Assert.False(s.find("ui_dialog_error").activeSelf);
+		
+		// A dialog that gets its message before its first frame keeps showing it.
+		GameObject early = new GameObject("early", typeof(RectTransform), typeof(DialogError));
+		new GameObject("copy", typeof(RectTransform), typeof(Text)).transform.parent = early.transform;
+		early.GetComponent<DialogError>().setMessage("Fehler");
+		Engine.Frame();
+		Assert.True(early.activeSelf);
 	}
 	
 	[Fact]

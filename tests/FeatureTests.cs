@@ -50,6 +50,9 @@ public class FeatureTests {
 		run(s, "ui_screen_xc90 onStartDrag", "mouse 1600 500", "ui_screen_xc90 onStopDrag", "wait 1");
 		Assert.Equal(0, position(s, "xc90_features").x);
 		Assert.Equal(0, position(s, "xc90_1").x);
+		// A press during a tween starts no drag, so its release after the tween moves nothing.
+		run(s, "ui_screen_xc90 clickButton btn_right", "mouse 0 500", "ui_screen_xc90 onStartDrag", "wait 1", "ui_screen_xc90 onStopDrag", "wait 1");
+		Assert.Equal(-1536, position(s, "xc90_features").x);
 	}
 	
 	[Fact]
