@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Play;
 
-// Jobs 1-5, 7 and 14: start screen, AR view, menu, help, marker dialog, error dialog, web page.
+// Start screen, AR view, menu, help, marker dialog, error dialog, web page.
 public class DialogTests {
 	[Fact]
 	public void StartScreenOpensWithTheDialogInAndTheMenuHidden () {

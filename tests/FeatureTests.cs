@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Jobs 8-11, 18 and 19: the feature screens, their carousel and info panels, the phone layout and
+// The feature screens, their carousel and info panels, the phone layout and
 // the full-width image.
 public class FeatureTests {
 	private const string infopanel = "/panelContainer/infopanel";

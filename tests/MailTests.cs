@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Job 6: the marker mail to the campaign server.
+// The marker mail to the campaign server.
 public class MailTests {
 	private static Scene marker (string submitUrl, string address) {
 		return scene(false, submitUrl, "GameController clickButton marker", "wait 2", "type emailInput " + address);

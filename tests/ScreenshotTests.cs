@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Play;
 
-// Jobs 12 and 13: the screenshot and its sharing.
+// The screenshot and its sharing.
 public class ScreenshotTests {
 	[Fact]
 	public void ScreenshotIsSavedAndPreviewedThenASecondTapHidesIt () {

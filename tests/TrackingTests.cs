@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Jobs 15-17: tracking, turning and pinch zoom.
+// Tracking, turning and pinch zoom.
 public class TrackingTests {
 	[Fact]
 	public void FoundMarkerShowsItsContentAndLostHidesIt () {
