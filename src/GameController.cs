@@ -223,8 +223,8 @@ public class GameController : MonoBehaviour {
 				setActiveMenu(new bool[] {false, false, false, false, false, false});
 				
 				// Resets the help text scroll to the top each time the dialog opens.
-				RectTransform help_known = ui_dialog_help.transform.FindChild("scrollRect/copy") as RectTransform;
-				help_known.anchoredPosition = new Vector2(help_known.anchoredPosition.x, 0f);
+				RectTransform helpCopy = ui_dialog_help.transform.FindChild("scrollRect/copy") as RectTransform;
+				helpCopy.anchoredPosition = new Vector2(helpCopy.anchoredPosition.x, 0f);
 				
 				moveGuiElement(ui_dialog_help, 0f, ui_dialog_help.anchoredPosition.y, 1.0, 0.5, "easeOutExpo");
 				

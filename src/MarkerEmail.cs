@@ -57,8 +57,8 @@ public class MarkerEmail : MonoBehaviour {
 		// with a 2 to 4 letter ending, or four groups of 1 to 3 digits.
 		string match = @"^[\w!#$%&'*+\-/=?\^_`{|}~]+(\.[\w!#$%&'*+\-/=?\^_`{|}~]+)*@((([\-\w]+\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\.){3}[0-9]{1,3}))$";
 		System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex(match);
-		System.Text.RegularExpressions.Match psw_match = reg.Match(e);
-		if (psw_match.Success) {
+		System.Text.RegularExpressions.Match emailMatch = reg.Match(e);
+		if (emailMatch.Success) {
 			return true;
 		} else {
 			return false;

@@ -19,8 +19,8 @@ public class ResizeImage : MonoBehaviour {
 	void Update () {
 		_scale = _canvas.GetComponent<RectTransform>().localScale;
 		if (_scale != _scaleBefore) {
-			float screenWidth_undscaled = Screen.width / _scale.x;
-			float scale_val = screenWidth_undscaled / _rt.sizeDelta.x;
+			float screenWidth_unscaled = Screen.width / _scale.x;
+			float scale_val = screenWidth_unscaled / _rt.sizeDelta.x;
 			_rt.sizeDelta = new Vector2(_rt.sizeDelta.x*scale_val, _rt.sizeDelta.y*scale_val);
 			_scaleBefore = _scale;
 		}
