@@ -70,7 +70,7 @@ public class GameController : MonoBehaviour {
 		_menuIsHidden = true;
 		_menuItems = new RectTransform[] { ui_btn_xc90, ui_btn_highlight, ui_btn_www, ui_btn_screenshot, ui_btn_help, ui_btn_share };
 		
-		_isMenuItemActive = new bool[6];
+		_isMenuItemActive = new bool[_menuItems.Length];
 		
 		ScreenshotManager.ScreenshotFinishedSaving += ScreenshotSaved;
 		
@@ -118,8 +118,7 @@ public class GameController : MonoBehaviour {
 			case "highlights":
 				this.fadeOutGuiElement(ui_screen_highlights);
 				
-				Subsite subs = ui_screen_highlights.transform.GetComponent<Subsite>();
-				subs.closeAllFeatures();
+				ui_screen_highlights.GetComponent<Subsite>().closeAllFeatures();
 			break;
 			
 			case "marker":
@@ -148,8 +147,7 @@ public class GameController : MonoBehaviour {
 			break;
 			
 			case "xc90":
-				Subsite subs2 = ui_screen_xc90.transform.GetComponent<Subsite>();
-				subs2.closeAllFeatures();
+				ui_screen_xc90.GetComponent<Subsite>().closeAllFeatures();
 				
 				this.fadeOutGuiElement(ui_screen_xc90);
 			break;
@@ -534,9 +532,8 @@ public class GameController : MonoBehaviour {
 	private void ScreenshotSaved (string path) {
 		Debug.Log("screenshot finished saving to " + path);
 		
-		string screenshotPath = "file://"+path;
-		_screenshotPath = screenshotPath;
-		WWW www = new WWW(screenshotPath);
+		_screenshotPath = "file://"+path;
+		WWW www = new WWW(_screenshotPath);
 		StartCoroutine(WaitForScreenshotLoaded(www));
 	}
 	
