@@ -10,7 +10,7 @@ public class DialogError : MonoBehaviour {
 		if (_text != null) {
 			return;
 		}
-		_text = base.transform.FindChild("copy").GetComponent<Text>();
+		_text = transform.FindChild("copy").GetComponent<Text>();
 		
 		gameObject.SetActive(false);
 	}
@@ -22,7 +22,7 @@ public class DialogError : MonoBehaviour {
 	public void setMessage (string msg) {
 		gameObject.SetActive(true);
 		// Looked up again because setMessage can run before Start has set _text.
-		_text = base.transform.FindChild("copy").GetComponent<Text>();
+		_text = transform.FindChild("copy").GetComponent<Text>();
 		_text.text = msg;
 	}
 	

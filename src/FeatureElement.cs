@@ -36,13 +36,13 @@ public class FeatureElement : MonoBehaviour {
 	
 
 	void Start () {
-		_featureImage = base.transform.FindChild("visual").GetComponent<Image>();
+		_featureImage = transform.FindChild("visual").GetComponent<Image>();
 		_featureImage.sprite = featureSprite;
 		
-		_infopanel = base.transform.FindChild("panelContainer/infopanel") as RectTransform;
-		_infopanelAnimator = base.transform.FindChild("panelContainer/infopanel").GetComponent<Animator>();
+		_infopanel = transform.FindChild("panelContainer/infopanel") as RectTransform;
+		_infopanelAnimator = transform.FindChild("panelContainer/infopanel").GetComponent<Animator>();
 		
-		_infopanelContainer = base.transform.FindChild("panelContainer") as RectTransform;
+		_infopanelContainer = transform.FindChild("panelContainer") as RectTransform;
 		
 		GameObject UICanvasGO = GameObject.Find ("UICanvas");
 		Vector3 canvasScale = UICanvasGO.GetComponent<RectTransform>().localScale;
@@ -57,16 +57,16 @@ public class FeatureElement : MonoBehaviour {
 			_infopanelContainer.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 		}
 		
-		_btn_plus = base.transform.FindChild("panelContainer/infopanel/btn_plus").GetComponent<Button>();
-		_btn_minus = base.transform.FindChild("panelContainer/infopanel/btn_minus").GetComponent<Button>();
+		_btn_plus = transform.FindChild("panelContainer/infopanel/btn_plus").GetComponent<Button>();
+		_btn_minus = transform.FindChild("panelContainer/infopanel/btn_minus").GetComponent<Button>();
 		
-		_scrollbar = base.transform.FindChild("panelContainer/infopanel/scrollbar").GetComponent<Scrollbar>();
-		_scrollRect = base.transform.FindChild("panelContainer/infopanel/scrollRect").GetComponent<ScrollRect>();
+		_scrollbar = transform.FindChild("panelContainer/infopanel/scrollbar").GetComponent<Scrollbar>();
+		_scrollRect = transform.FindChild("panelContainer/infopanel/scrollRect").GetComponent<ScrollRect>();
 		
-		_text = base.transform.FindChild("panelContainer/infopanel/scrollRect/copy").GetComponent<Text>();
-		_headline = base.transform.FindChild("panelContainer/infopanel/headline").GetComponent<Text>();
+		_text = transform.FindChild("panelContainer/infopanel/scrollRect/copy").GetComponent<Text>();
+		_headline = transform.FindChild("panelContainer/infopanel/headline").GetComponent<Text>();
 		
-		_btn_video = base.transform.FindChild("btn_video").GetComponent<Button>();
+		_btn_video = transform.FindChild("btn_video").GetComponent<Button>();
 		
 		
 		_headline.text = headline.ToUpper();
@@ -135,7 +135,7 @@ public class FeatureElement : MonoBehaviour {
 				_btn_plus.gameObject.SetActive(false);
 				
 				if (!animate) {
-					_infopanelImage = base.transform.FindChild("panelContainer/infopanel").GetComponent<Image>();
+					_infopanelImage = transform.FindChild("panelContainer/infopanel").GetComponent<Image>();
 					_infopanelImage.color = new Color(0, 0, 0, 0.8f);
 					_infopanel.anchoredPosition = new Vector2(0, 0);
 				} else if (GameController.isSmallDevice()) {
@@ -159,7 +159,7 @@ public class FeatureElement : MonoBehaviour {
 				_btn_plus.gameObject.SetActive(true);
 				
 				if (!animate) {
-					_infopanelImage = base.transform.FindChild("panelContainer/infopanel").GetComponent<Image>();
+					_infopanelImage = transform.FindChild("panelContainer/infopanel").GetComponent<Image>();
 					_infopanelImage.color = Color.clear;
 					_infopanel.anchoredPosition = new Vector2(0, -185);
 				} else if (GameController.isSmallDevice()) {

@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using System;
-using System.IO;
-using Object = UnityEngine.Object;
 using UnityEngine.UI;
-using Vuforia;
 
 public class GameController : MonoBehaviour {
 	
